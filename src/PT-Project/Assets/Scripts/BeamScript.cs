@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BeamScript : MonoBehaviour
+{
+    public GameObject beams;
+
+    public void BeamOff()
+    {
+        beams.SetActive(false);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SparkScript : MonoBehaviour
+{
+    public void Destroy()
+    {
+        Destroy(gameObject.transform.parent.gameObject);
+    }
+}
