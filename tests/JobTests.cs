@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityStandardAssets._2D;
 using Xunit;
 
@@ -57,5 +58,14 @@ public class JobTests
         Assert.False(orange.GetComponent<Rigidbody2D>().isKinematic);
         Frames(1);
         Assert.Contains("Orange Scientist/Flame: IsPossessing = True", printed.ToString());
+    }
+
+    [Fact]
+    public void M6_StartLoadsLevelOne()
+    {
+        Load(0);
+        Find("Title/Start").GetComponent<Button>().onClick();
+        Frames(1);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 }

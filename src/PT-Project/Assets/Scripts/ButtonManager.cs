@@ -5,6 +5,6 @@ public class ButtonManager : MonoBehaviour
 {
     public void StartGame()
     {
-        
+        SceneManager.LoadScene(1);
     }
 }
