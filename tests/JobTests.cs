@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -30,6 +31,34 @@ public class JobTests
         {
             Engine.Frame();
         }
+    }
+
+    int Count(string line) => printed.ToString().Split(line).Length - 1;
+
+    static void Click(string path) => Find(path).GetComponent<Button>().onClick();
+
+    static Animator Anim(string path) => Find(path).GetComponent<Animator>();
+
+    static void ToGreen()
+    {
+        Load(1);
+        Frames(20, KeyCode.KeypadEnter);
+        Frames(20, KeyCode.KeypadEnter);
+    }
+
+    static GameObject ToSoldier()
+    {
+        Load(1);
+        Frames(1, KeyCode.Tab);
+        Frames(1, KeyCode.KeypadEnter);
+        return Find("Soldier");
+    }
+
+    static void FaceRight(GameObject soldier, float x)
+    {
+        soldier.transform.position = new Vector3(x, 0);
+        soldier.transform.localScale = new Vector3(1, 1, 1);
+        soldier.GetComponent<SoldierShoot>().muzzle.position = new Vector3(x + 0.8f, 0);
     }
 
     static GameObject Find(string path)
@@ -67,5 +96,307 @@ public class JobTests
         Find("Title/Start").GetComponent<Button>().onClick();
         Frames(1);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void M1_AnyKeyFadesToLevelSelect()
+    {
+        Load(0);
+        var title = Find("Title");
+        Frames(50, KeyCode.E);
+        Assert.True(Find("Fade").GetComponent<Image>().color.a > 0.9f);
+        Frames(60);
+        Assert.True(Find("Level Select").activeSelf);
+        Assert.False(title.activeSelf);
+        Assert.Equal(0, Find("Fade").GetComponent<Image>().color.a, 2);
+    }
+
+    [Fact]
+    public void M2_LevelsPastLevelReachedAreLocked()
+    {
+        PlayerPrefs.SetInt("levelReached", 2);
+        Load(0);
+        Frames(60);
+        Assert.Equal(0, Find("Fade").GetComponent<Image>().color.a, 2);
+        Frames(60, KeyCode.E);
+        Assert.True(Find("Level Select/Level 2").GetComponent<Button>().interactable);
+        Assert.False(Find("Level Select/Level 3").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void M3_LevelButtonLoadsItsLevel()
+    {
+        PlayerPrefs.SetInt("levelReached", 3);
+        Load(0);
+        Frames(100, KeyCode.E);
+        Click("Level Select/Level 3");
+        Frames(60);
+        Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void M4_ResetLocksLevelsAgain()
+    {
+        PlayerPrefs.SetInt("levelReached", 3);
+        Load(0);
+        Frames(100, KeyCode.E);
+        Click("Level Select/Reset");
+        Frames(60);
+        Assert.Equal(1, PlayerPrefs.GetInt("levelReached"));
+        Assert.Equal(2, Count("scene 0 loads"));
+        Assert.Equal(1, Count("Level Select/Level 2 locked"));
+    }
+
+    [Fact]
+    public void M5_QuitEndsTheGame()
+    {
+        Load(0);
+        Frames(100, KeyCode.E);
+        Click("Level Select/Quit");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void L1_LevelFadesInAndEscapeLoadsTheMenu()
+    {
+        Load(1);
+        Frames(60);
+        Assert.Equal(0, Find("Fade").GetComponent<Image>().color.a, 2);
+        Frames(60, KeyCode.Escape);
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void L2_CameraMovesOverToTheNewOneThenFollows()
+    {
+        Load(1);
+        var camera = Find("Main Camera").transform;
+        Assert.Equal(new Vector3(0, 0, -10), camera.position);
+        Frames(5, KeyCode.KeypadEnter);
+        Assert.InRange(camera.position.x, 0.5f, 2.5f);
+        Frames(20);
+        Assert.Equal(new Vector3(3, 0, -10), camera.position);
+        Find("Orange Scientist").transform.position = new Vector3(4, 0);
+        Frames(1);
+        Assert.Equal(new Vector3(4, 0, -10), camera.position);
+    }
+
+    [Fact]
+    public void L3_PeopleInRangeAreListedAndTheSelectedPromptShows()
+    {
+        Load(1);
+        Frames(2);
+        var tube = Find("Tube").GetComponent<SwitchTrigger>();
+        Assert.Equal(new[] { Find("Orange Scientist"), Find("Soldier") }, tube.HumansInRange);
+        Assert.Equal(Find("Orange Scientist"), tube.Selected);
+        Assert.True(Anim("Orange Scientist/Enter Key").GetBool("Enabled"));
+        Assert.False(Find("Soldier/Enter Key").activeSelf);
+    }
+
+    [Fact]
+    public void L4_TabCyclesTheSelectionAndItsPrompt()
+    {
+        Load(1);
+        Frames(2, KeyCode.Tab);
+        Assert.Equal(Find("Soldier"), Find("Tube").GetComponent<SwitchTrigger>().Selected);
+        Assert.False(Find("Orange Scientist/Enter Key").activeSelf);
+        Assert.Equal(-1, Find("Soldier/Enter Key").transform.localScale.x);
+        Frames(1, KeyCode.Tab);
+        Assert.True(Find("Orange Scientist/Enter Key").activeSelf);
+        Assert.False(Find("Soldier/Enter Key").activeSelf);
+    }
+
+    [Fact]
+    public void L6_NoJumpThroughABarrier()
+    {
+        ToGreen();
+        Frames(2, KeyCode.Tab);
+        Assert.Equal(Find("Blue Scientist"), Find("Green Scientist").GetComponent<SwitchTrigger>().Selected);
+        Assert.False(Anim("Blue Scientist/Enter Key").GetBool("Enabled"));
+        Frames(2, KeyCode.KeypadEnter);
+        Assert.Equal("Possessed", Find("Green Scientist").tag);
+        Assert.Equal("UnPossessed", Find("Blue Scientist").tag);
+    }
+
+    [Fact]
+    public void L7_TubeIsStrippedOnceLeft()
+    {
+        Load(1);
+        var tube = Find("Tube");
+        Frames(2, KeyCode.KeypadEnter);
+        Assert.Equal("Untagged", tube.tag);
+        Assert.Null(tube.GetComponent<SwitchTrigger>());
+        Assert.Null(tube.GetComponent<Rigidbody2D>());
+        Assert.Null(tube.GetComponent<KillTube>());
+        Assert.Null(tube.transform.Find("Enter Key"));
+        Assert.DoesNotContain(tube, Find("Orange Scientist").GetComponent<SwitchTrigger>().HumansInRange);
+    }
+
+    [Fact]
+    public void L8_L9_ComputerOfTheSameColourOpensItsDoor()
+    {
+        Load(1);
+        Frames(5, KeyCode.KeypadEnter);
+        Assert.True(Anim("Orange Computer/Prompt").GetBool("Enabled"));
+        Frames(5, KeyCode.E);
+        Assert.Contains("Orange Computer plays a sound", printed.ToString());
+        Assert.False(Anim("Orange Computer").GetBool("Enabled"));
+        Assert.False(Find("Orange Computer/Prompt").activeSelf);
+        Assert.Contains("Door: IsOpening = True", printed.ToString());
+        Assert.True(Anim("Door").GetBool("Open"));
+        Assert.False(Anim("Door").GetBool("IsOpening"));
+        Assert.False(Find("Door").GetComponent<BoxCollider2D>().enabled);
+        Assert.False(Find("Door/Beams").activeSelf);
+        Frames(1, KeyCode.E);
+        Assert.Equal(1, Count("Door plays a sound"));
+    }
+
+    [Fact]
+    public void L8_L9_WrongColourComputerStaysOnAndLeavingHidesItsPrompt()
+    {
+        ToGreen();
+        Assert.True(Find("Blue Computer/Prompt").activeSelf);
+        Assert.False(Anim("Blue Computer/Prompt").GetBool("Enabled"));
+        Frames(2, KeyCode.E);
+        Assert.True(Anim("Blue Computer").GetBool("Enabled"));
+        Assert.False(Find("Beam Door/Beam").activeSelf);
+        Assert.False(Find("Beam Door").GetComponent<BoxCollider2D>().enabled);
+        Find("Green Scientist").transform.position = new Vector3(7, 0);
+        Frames(1);
+        Assert.False(Find("Blue Computer/Prompt").activeSelf);
+    }
+
+    [Fact]
+    public void L10_SoldierShootsTheWayItFaces()
+    {
+        var soldier = ToSoldier();
+        Frames(1, KeyCode.E);
+        Assert.Contains("Soldier plays a sound", printed.ToString());
+        Assert.False(soldier.GetComponent<Platformer2DUserControl>().enabled);
+        var bullet = Find("Bullet(Clone)");
+        Assert.Equal(new Vector3(-4.8f, 0), bullet.transform.position);
+        Assert.Equal(-1, bullet.transform.localScale.x);
+        Assert.True(bullet.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Frames(1);
+        Assert.True(soldier.GetComponent<Platformer2DUserControl>().enabled);
+        Assert.False(soldier.GetComponent<Animator>().GetBool("Shoot"));
+    }
+
+    [Fact]
+    public void L11_BulletKillsWhomItHitsAndLeavesASpark()
+    {
+        ToSoldier();
+        Frames(30, KeyCode.E);
+        Assert.Null(GameObject.Find("Ghostbuster"));
+        Assert.NotNull(GameObject.Find("Ghostbuster Death(Clone)"));
+        Assert.Null(GameObject.Find("Bullet(Clone)"));
+        Assert.Equal(1, Count("Spark(Clone) goes"));
+    }
+
+    [Fact]
+    public void L11_L12_RightGoingBulletKillsAScientistWithAMirroredSparkAndNoReload()
+    {
+        FaceRight(ToSoldier(), 0);
+        Frames(1, KeyCode.E);
+        GameObject spark = null;
+        for (int i = 0; i < 20 && !spark; i++)
+        {
+            Frames(1);
+            spark = GameObject.Find("Spark(Clone)");
+        }
+        Assert.Equal(-1, spark.transform.localScale.x);
+        Assert.Null(GameObject.Find("Orange Scientist"));
+        Assert.Null(Find("Death(Clone)").transform.Find("Dying Flame"));
+        Frames(5);
+        Assert.Equal(1, Count("scene 1 loads"));
+    }
+
+    [Fact]
+    public void L11_BulletEnteringAScientistsTriggerKillsIt()
+    {
+        FaceRight(ToSoldier(), 0);
+        Frames(1, KeyCode.E);
+        Frames(1, KeyCode.KeypadEnter);
+        Frames(1);
+        Assert.Contains("Orange Scientist goes", printed.ToString());
+    }
+
+    [Fact]
+    public void L11_BulletThatHitsThePossessedOneStays()
+    {
+        FaceRight(ToSoldier(), -4);
+        Find("Soldier").GetComponent<SoldierShoot>().muzzle.position = new Vector3(-4, 0);
+        Frames(2, KeyCode.E);
+        Assert.Contains("Soldier goes", printed.ToString());
+        Assert.NotNull(GameObject.Find("Bullet(Clone)"));
+        Assert.DoesNotContain("Spark", printed.ToString());
+    }
+
+    [Fact]
+    public void L12_RKillsEveryoneAndThePossessedDeathRestarts()
+    {
+        ToSoldier();
+        Frames(1, KeyCode.R);
+        Assert.Contains("Death(Clone) appears at (-4, 0)", printed.ToString());
+        Assert.Equal(3, Count("Death(Clone)/Dying Flame goes"));
+        Assert.Equal(-1, UnityEngine.Object.FindObjectsOfType<BodyGravity>().Single(b => b.transform.position.x == -4).transform.localScale.x);
+        Frames(2);
+        Assert.Equal(2, Count("scene 1 loads"));
+    }
+
+    [Fact]
+    public void L13_SawKillsOnlyThePossessed()
+    {
+        Load(1);
+        Frames(200);
+        Assert.NotNull(GameObject.Find("Soldier"));
+        Frames(1, KeyCode.Tab);
+        Frames(200, KeyCode.KeypadEnter);
+        Assert.Contains("Soldier goes", printed.ToString());
+    }
+
+    [Fact]
+    public void L14_DeadBodyOnTheGroundTurnsStatic()
+    {
+        Load(1);
+        Frames(3, KeyCode.R);
+        var body = Find("Death(Clone)");
+        Assert.Equal(RigidbodyType2D.Static, body.GetComponent<Rigidbody2D>().bodyType);
+        Assert.False(body.GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(1, Count("scene 1 loads"));
+    }
+
+    [Fact]
+    public void L15_ExitOpensOnceAndStoresTheNextLevel()
+    {
+        PlayerPrefs.SetInt("levelReached", 1);
+        ToGreen();
+        Frames(2, KeyCode.E);
+        Frames(2, KeyCode.Tab);
+        Frames(1, KeyCode.KeypadEnter);
+        Frames(10);
+        Assert.True(Anim("Exit").GetBool("Open"));
+        Frames(60);
+        Assert.Equal(1, Count("Exit plays a sound"));
+        Assert.Equal(2, PlayerPrefs.GetInt("levelReached"));
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void L16_L17_SawFollowsTheWalkerWhoPatrols()
+    {
+        Load(1);
+        var walker = Find("Walker").transform;
+        var saw = Find("Saw").transform;
+        Frames(40);
+        Assert.Equal(-1, walker.localScale.x);
+        Assert.Contains("Walker: Moving = False", printed.ToString());
+        Frames(40);
+        Assert.InRange(walker.position.x, -3.5f, -2.5f);
+        Assert.Equal(walker.position, saw.position);
+        Assert.NotEqual(0, saw.rotation.eulerAngles.z);
+        UnityEngine.Object.Destroy(walker.gameObject);
+        Frames(2);
+        Assert.Null(GameObject.Find("Saw"));
     }
 }

@@ -47,6 +47,7 @@ public class ComputerScript : MonoBehaviour
                     doorToOpen.GetComponent<DoorScript>().OpenDoor();
                     anim.SetBool("Enabled", false);
                     keyPrompt.SetActive(false);
+                    colliding = false;
                 }
             }
             else
