@@ -39,6 +39,13 @@ public class JobTests
 
     static Animator Anim(string path) => Find(path).GetComponent<Animator>();
 
+    static void OpenLevelSelect(int levelReached)
+    {
+        PlayerPrefs.SetInt("levelReached", levelReached);
+        Load(0);
+        Frames(100, KeyCode.E);
+    }
+
     static void ToGreen()
     {
         Load(1);
@@ -126,9 +133,7 @@ public class JobTests
     [Fact]
     public void M3_LevelButtonLoadsItsLevel()
     {
-        PlayerPrefs.SetInt("levelReached", 3);
-        Load(0);
-        Frames(100, KeyCode.E);
+        OpenLevelSelect(3);
         Click("Level Select/Level 3");
         Frames(60);
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
@@ -137,9 +142,7 @@ public class JobTests
     [Fact]
     public void M4_ResetLocksLevelsAgain()
     {
-        PlayerPrefs.SetInt("levelReached", 3);
-        Load(0);
-        Frames(100, KeyCode.E);
+        OpenLevelSelect(3);
         Click("Level Select/Reset");
         Frames(60);
         Assert.Equal(1, PlayerPrefs.GetInt("levelReached"));
@@ -150,8 +153,7 @@ public class JobTests
     [Fact]
     public void M5_QuitEndsTheGame()
     {
-        Load(0);
-        Frames(100, KeyCode.E);
+        OpenLevelSelect(1);
         Click("Level Select/Quit");
         Assert.True(Engine.quit);
     }
