@@ -98,7 +98,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    if (r.owner.gone || (r.it.Current is WaitUntil u ? !u.test() : r.it.Current is WaitForSeconds && (r.left -= Time.deltaTime) > 1e-4f))
+                    if (r.it.Current is WaitUntil u ? !u.test() : r.it.Current is WaitForSeconds && (r.left -= Time.deltaTime) > 1e-4f)
                     {
                         continue;
                     }
