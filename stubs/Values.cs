@@ -71,6 +71,11 @@ namespace UnityEngine
         }
     }
 
+    public static class Mathf
+    {
+        public static int Max(int a, int b) => Math.Max(a, b);
+    }
+
     public class AnimationCurve
     {
         float timeStart, valueStart, timeEnd, valueEnd;

@@ -239,6 +239,8 @@ public class JobTests
     {
         Load(1);
         Frames(5, KeyCode.KeypadEnter);
+        Find("Soldier").transform.position = new Vector3(3, 0);
+        Frames(1);
         Assert.True(Anim("Orange Computer/Prompt").GetBool("Enabled"));
         Frames(5, KeyCode.E);
         Assert.Contains("Orange Computer plays a sound", printed.ToString());
@@ -353,7 +355,7 @@ public class JobTests
         Frames(200);
         Assert.NotNull(GameObject.Find("Soldier"));
         Frames(1, KeyCode.Tab);
-        Frames(200, KeyCode.KeypadEnter);
+        Frames(300, KeyCode.KeypadEnter);
         Assert.Contains("Soldier goes", printed.ToString());
     }
 
@@ -368,10 +370,12 @@ public class JobTests
         Assert.Equal(1, Count("scene 1 loads"));
     }
 
-    [Fact]
-    public void L15_ExitOpensOnceAndStoresTheNextLevel()
+    [Theory]
+    [InlineData(1, 2)]
+    [InlineData(3, 3)]
+    public void L15_ExitOpensOnceAndStoresTheNextLevelUnlessHigher(int levelReached, int stored)
     {
-        PlayerPrefs.SetInt("levelReached", 1);
+        PlayerPrefs.SetInt("levelReached", levelReached);
         ToGreen();
         Frames(2, KeyCode.E);
         Frames(2, KeyCode.Tab);
@@ -380,7 +384,7 @@ public class JobTests
         Assert.True(Anim("Exit").GetBool("Open"));
         Frames(60);
         Assert.Equal(1, Count("Exit plays a sound"));
-        Assert.Equal(2, PlayerPrefs.GetInt("levelReached"));
+        Assert.Equal(stored, PlayerPrefs.GetInt("levelReached"));
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
 
@@ -391,9 +395,11 @@ public class JobTests
         var walker = Find("Walker").transform;
         var saw = Find("Saw").transform;
         Frames(40);
-        Assert.Equal(-1, walker.localScale.x);
         Assert.Contains("Walker: Moving = False", printed.ToString());
+        Frames(80);
+        Assert.Equal(new Vector3(-1.5f, 0), walker.position);
         Frames(40);
+        Assert.Equal(-1, walker.localScale.x);
         Assert.InRange(walker.position.x, -3.5f, -2.5f);
         Assert.Equal(walker.position, saw.position);
         Assert.NotEqual(0, saw.rotation.eulerAngles.z);

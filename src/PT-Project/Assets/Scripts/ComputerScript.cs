@@ -59,16 +59,17 @@ public class ComputerScript : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
-        colScript = collision.gameObject.GetComponent<ScientistScript>();
+        ScientistScript script = collision.gameObject.GetComponent<ScientistScript>();
 
         if (collision.gameObject.CompareTag("UnPossessed")) return;
 
         if (collision.isTrigger) return;
 
-        if (colScript == null) return;
+        if (script == null) return;
 
         if (!anim.GetBool("Enabled")) return;
 
+        colScript = script;
         colliding = true;
     }
 

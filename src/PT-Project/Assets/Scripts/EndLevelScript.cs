@@ -33,7 +33,7 @@ public class EndLevelScript : MonoBehaviour
 
     public void EndLevel()
     {
-        PlayerPrefs.SetInt("levelReached", SceneManager.GetActiveScene().buildIndex + 1);
+        PlayerPrefs.SetInt("levelReached", Mathf.Max(PlayerPrefs.GetInt("levelReached", 1), SceneManager.GetActiveScene().buildIndex + 1));
 
         StartCoroutine(fadeToBlack.FadeOut(sceneToLoad));
     }

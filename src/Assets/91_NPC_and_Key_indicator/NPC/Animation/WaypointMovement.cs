@@ -54,7 +54,7 @@ public class WaypointMovement : MonoBehaviour
         isWalking = false;
         anim.SetBool("Moving", isWalking);
         dirRight = !dirRight;
-        yield return new WaitForSeconds(timeOnWaypoint * Time.deltaTime);
+        yield return new WaitForSeconds(timeOnWaypoint);
         Vector3 newScale = new Vector3(-this.transform.localScale.x,this.transform.localScale.y,this.transform.localScale.z);
         this.transform.localScale = newScale;
         isWalking = true;
