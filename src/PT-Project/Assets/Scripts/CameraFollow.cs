@@ -36,7 +36,7 @@ public class CameraFollow : MonoBehaviour
 
             TempPossessed = GameObject.FindGameObjectWithTag("Possessed").transform;
 
-            CameraTransform.position = Vector3.MoveTowards(CameraTransform.position, TempPossessed.position + new Vector3(0, 0, CameraDistance), 12.0f * Time.deltaTime);
+            CameraTransform.position = Vector3.MoveTowards(CameraTransform.position, TempPossessed.position + new Vector3(0, 0, CameraDistance), TransitionSpeed * Time.deltaTime);
 
             StartCoroutine(ChangeTarget());
         }

@@ -27,7 +27,7 @@ public class ComputerScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        anim = GetComponent<Animator>(); ;
+        anim = GetComponent<Animator>();
     }
 
     // Update is called once per frame
