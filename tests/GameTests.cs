@@ -7,11 +7,11 @@ using UnityEngine.UI;
 using UnityStandardAssets._2D;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     readonly StringWriter printed = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(printed);
         Scenes.Register();
@@ -80,7 +80,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L5_KeypadEnterMovesPossessionFromTubeToOrangeScientist()
+    public void KeypadEnterMovesPossessionFromTubeToOrangeScientist()
     {
         Load(1);
         var tube = Find("Tube");
@@ -97,7 +97,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M6_StartLoadsLevelOne()
+    public void StartLoadsLevelOne()
     {
         Load(0);
         Find("Title/Start").GetComponent<Button>().onClick();
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M1_AnyKeyFadesToLevelSelect()
+    public void AnyKeyFadesToLevelSelect()
     {
         Load(0);
         var title = Find("Title");
@@ -119,7 +119,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M2_LevelsPastLevelReachedAreLocked()
+    public void LevelsPastLevelReachedAreLocked()
     {
         PlayerPrefs.SetInt("levelReached", 2);
         Load(0);
@@ -131,7 +131,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M3_LevelButtonLoadsItsLevel()
+    public void LevelButtonLoadsItsLevel()
     {
         OpenLevelSelect(3);
         Click("Level Select/Level 3");
@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M4_ResetLocksLevelsAgain()
+    public void ResetLocksLevelsAgain()
     {
         OpenLevelSelect(3);
         Click("Level Select/Reset");
@@ -151,7 +151,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M5_QuitEndsTheGame()
+    public void QuitEndsTheGame()
     {
         OpenLevelSelect(1);
         Click("Level Select/Quit");
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L1_LevelFadesInAndEscapeLoadsTheMenu()
+    public void LevelFadesInAndEscapeLoadsTheMenu()
     {
         Load(1);
         Frames(60);
@@ -169,7 +169,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L2_CameraMovesOverToTheNewOneThenFollows()
+    public void CameraMovesOverToTheNewOneThenFollows()
     {
         Load(1);
         var camera = Find("Main Camera").transform;
@@ -184,7 +184,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L3_PeopleInRangeAreListedAndTheSelectedPromptShows()
+    public void PeopleInRangeAreListedAndTheSelectedPromptShows()
     {
         Load(1);
         Frames(2);
@@ -196,7 +196,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L4_TabCyclesTheSelectionAndItsPrompt()
+    public void TabCyclesTheSelectionAndItsPrompt()
     {
         Load(1);
         Frames(2, KeyCode.Tab);
@@ -209,7 +209,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L6_NoJumpThroughABarrier()
+    public void NoJumpThroughABarrier()
     {
         ToGreen();
         Frames(2, KeyCode.Tab);
@@ -221,7 +221,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L7_TubeIsStrippedOnceLeft()
+    public void TubeIsStrippedOnceLeft()
     {
         Load(1);
         var tube = Find("Tube");
@@ -235,7 +235,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L8_L9_ComputerOfTheSameColourOpensItsDoor()
+    public void ComputerOfTheSameColourOpensItsDoor()
     {
         Load(1);
         Frames(5, KeyCode.KeypadEnter);
@@ -256,7 +256,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L8_L9_WrongColourComputerStaysOnAndLeavingHidesItsPrompt()
+    public void WrongColourComputerStaysOnAndLeavingHidesItsPrompt()
     {
         ToGreen();
         Assert.True(Find("Blue Computer/Prompt").activeSelf);
@@ -271,7 +271,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L10_SoldierShootsTheWayItFaces()
+    public void SoldierShootsTheWayItFaces()
     {
         var soldier = ToSoldier();
         Frames(1, KeyCode.E);
@@ -287,7 +287,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L11_BulletKillsWhomItHitsAndLeavesASpark()
+    public void BulletKillsWhomItHitsAndLeavesASpark()
     {
         ToSoldier();
         Frames(30, KeyCode.E);
@@ -298,7 +298,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L11_L12_RightGoingBulletKillsAScientistWithAMirroredSparkAndNoReload()
+    public void RightGoingBulletKillsAScientistWithAMirroredSparkAndNoReload()
     {
         FaceRight(ToSoldier(), 0);
         Frames(1, KeyCode.E);
@@ -316,7 +316,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L11_BulletEnteringAScientistsTriggerKillsIt()
+    public void BulletEnteringAScientistsTriggerKillsIt()
     {
         FaceRight(ToSoldier(), 0);
         Frames(1, KeyCode.E);
@@ -326,7 +326,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L11_BulletThatHitsThePossessedOneStays()
+    public void BulletThatHitsThePossessedOneStays()
     {
         FaceRight(ToSoldier(), -4);
         Find("Soldier").GetComponent<SoldierShoot>().muzzle.position = new Vector3(-4, 0);
@@ -337,7 +337,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L12_RKillsEveryoneAndThePossessedDeathRestarts()
+    public void RKillsEveryoneAndThePossessedDeathRestarts()
     {
         ToSoldier();
         Frames(1, KeyCode.R);
@@ -349,7 +349,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L13_SawKillsOnlyThePossessed()
+    public void SawKillsOnlyThePossessed()
     {
         Load(1);
         Frames(200);
@@ -360,7 +360,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L14_DeadBodyOnTheGroundTurnsStatic()
+    public void DeadBodyOnTheGroundTurnsStatic()
     {
         Load(1);
         Frames(3, KeyCode.R);
@@ -373,7 +373,7 @@ public class JobTests
     [Theory]
     [InlineData(1, 2)]
     [InlineData(3, 3)]
-    public void L15_ExitOpensOnceAndStoresTheNextLevelUnlessHigher(int levelReached, int stored)
+    public void ExitOpensOnceAndStoresTheNextLevelUnlessHigher(int levelReached, int stored)
     {
         PlayerPrefs.SetInt("levelReached", levelReached);
         ToGreen();
@@ -389,7 +389,7 @@ public class JobTests
     }
 
     [Fact]
-    public void L16_L17_SawFollowsTheWalkerWhoPatrols()
+    public void SawFollowsTheWalkerWhoPatrols()
     {
         Load(1);
         var walker = Find("Walker").transform;
